@@ -59,8 +59,9 @@ public static class HostScene
 		photo.GetComponent<Image>().enabled = false;
 		GameObject video = Ui("Video", screen2.transform);
 
-		// The AR screen: its fifteen elements, each shown by the state its flags name
-		// (taking a photo, viewing one, before the first code, target found, target lost).
+		// The fifteen elements, each shown by the state its flags name (taking a photo, viewing
+		// one, before the first code, target found, target lost); all but the photo's buttons are
+		// on the AR screen.
 		Transform ar = screen0.transform;
 		GameObject found = Element("Found", ar, "F");
 		GameObject framer = Element("Framer", ar, "L");
@@ -72,8 +73,8 @@ public static class HostScene
 		GameObject size = Element("Size", ar, "F");
 		GameObject frame = Element("Frame", ar, "F");
 		GameObject favorite = Element("Favorite", ar, "FL", typeof(Animator));
-		GameObject share = Element("Share", ar, "V");
-		GameObject close = Element("Close", ar, "V");
+		GameObject share = Element("Share", screen2.transform, "V");
+		GameObject close = Element("Close", screen2.transform, "V");
 		GameObject firstCodeInfo = Element("FirstCodeInfo", ar, "C");
 		GameObject firstCodeFavorite = Element("FirstCodeFavorite", ar, "C");
 		GameObject backCode = Element("BackCode", ar, "FL");

@@ -44,8 +44,7 @@ public class PhotoLibraryThumbnailScript : MonoBehaviour
             target = (System.Collections.Generic.Dictionary<string, object>)screenshots[screenshots.Count - 1];
         }
 
-        // Entries written by PostPhotos store only "file", so this lookup needs a "thumbnail" key
-        // added elsewhere.
+        // PostPhotos and VideoRecorderScript store each entry's square thumbnail under "thumbnail".
         byte[] bytes = File.ReadAllBytes(Application.persistentDataPath + target["thumbnail"]);
         Texture2D photo = new Texture2D(size, size, TextureFormat.ARGB32, false);
         photo.LoadImage(bytes);

@@ -138,6 +138,14 @@ public class PostPhotos : MonoBehaviour
         PelbenixHooksUnity.screenshotPath = "/Screenshots/Zennerix-" + currentScreenShotId + ".jpg";
         File.WriteAllBytes(Application.persistentDataPath + "/Screenshots/Zennerix-" + currentScreenShotId + ".jpg", screenshot);
 
+        // The library shows each photo by a square thumbnail a third of the screen width wide.
+        int thumbnailSize = (int)(Screen.width / 3f);
+        Texture2D thumbnail = new Texture2D(width, height, TextureFormat.RGB24, false);
+        thumbnail.SetPixels(tex.GetPixels());
+        TextureScale.Bilinear(thumbnail, thumbnailSize, thumbnailSize);
+        File.WriteAllBytes(Application.persistentDataPath + "/Screenshots/Zennerix-" + currentScreenShotId + "-thumbnail.jpg", thumbnail.EncodeToJPG());
+        Destroy(thumbnail);
+
 
         // Every photo is filed under this single key in the album JSON.
         string targetName = "Target";
@@ -165,6 +173,7 @@ public class PostPhotos : MonoBehaviour
 
         var screenshotInfos = new System.Collections.Generic.Dictionary<string, object>();
         screenshotInfos["file"] = "/Screenshots/Zennerix-" + currentScreenShotId + ".jpg";
+        screenshotInfos["thumbnail"] = "/Screenshots/Zennerix-" + currentScreenShotId + "-thumbnail.jpg";
         screenshotInfos["num"] = currentScreenShotId;
         targetScreenshots.Add(screenshotInfos);
 

@@ -156,6 +156,19 @@ public class StatsManagerScript : MonoBehaviour
 
     IEnumerator Save()
     {
-        yield break;
+        // Posted as GiftScript posts a subscription; an error keeps the counts pending for the
+        // next try.
+        Dictionary<string, string> headers = new Dictionary<string, string>();
+        headers.Add("Content-Type", "application/json");
+        byte[] bytesJson = File.ReadAllBytes(Application.persistentDataPath + "/stats.json");
+        WWW www = new WWW(url, bytesJson, headers);
+        yield return www;
+        if (www.error != null && www.error.Length > 0)
+        {
+            print(www.error);
+            yield break;
+        }
+        dataToSave = false;
+        PlayerPrefs.SetInt("dataToSave", 0);
     }
 }

@@ -45,6 +45,8 @@ public class ZoomScript : MonoBehaviour
          int height = System.Convert.ToInt32(actualSize["Height"]);
          _actualSize[0] = width;
          _actualSize[1] = height;
+         // The size steps of SetBigger and SetSmaller start from the size shown.
+         smoothToHeight = height;
 
 
          // Height in inches divided by targetHeight gives the UV scale; e.g. a 24-inch height with

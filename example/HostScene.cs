@@ -79,8 +79,9 @@ public static class HostScene
 		GameObject firstCodeFavorite = Element("FirstCodeFavorite", ar, "C");
 		GameObject backCode = Element("BackCode", ar, "FL");
 		((RectTransform)size.transform).sizeDelta = new Vector2(500, 120);
-		((RectTransform)frame.transform).sizeDelta = new Vector2(500, 120);
-		((RectTransform)frame.transform).anchoredPosition = new Vector2(300, -700);
+		((RectTransform)size.transform).anchoredPosition = new Vector2(100, -700);
+		((RectTransform)frame.transform).sizeDelta = new Vector2(900, 120);
+		((RectTransform)frame.transform).anchoredPosition = new Vector2(300, -850);
 
 		InfosTargetScript infos = found.AddComponent<InfosTargetScript>();
 		infos.textTitle = Ui("Title", found.transform, typeof(Text));

@@ -97,6 +97,7 @@ public class PhotoTests : AppTest
 		Assert.Equal(new Vector2(0, -360).ToString(), ((RectTransform)list.GetChild(4)).anchoredPosition.ToString());
 		Assert.Equal(new Vector2(720, 0).ToString(), ((RectTransform)list.GetChild(3)).anchoredPosition.ToString());
 		Assert.Equal(360, list.GetChild(1).GetComponent<Image>().sprite.rect.width);
+		Assert.Equal(360, ((RectTransform)list.GetChild(1)).sizeDelta.x);
 		Assert.Equal(144, Get<Image>("LibraryButton").sprite.rect.width);
 
 		// The first is the clip: it keeps its video mark and plays; the others lose it.

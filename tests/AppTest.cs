@@ -61,6 +61,14 @@ public abstract class AppTest : IDisposable
 		}
 	}
 
+	/// <summary>From a launch: the code screen closed, code 12345 entered, "target1test" seen.</summary>
+	protected void SeeArtwork()
+	{
+		Do("CodeField CodeViewScript.Hide");
+		EnterCode("12345");
+		Do("see target1test");
+	}
+
 	protected T Get<T>(string name)
 	{
 		return app.Find(name).GetComponent<T>();

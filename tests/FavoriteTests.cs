@@ -8,15 +8,6 @@ using Xunit;
 /// <summary>Jobs 8 and 9: favourites and sharing.</summary>
 public class FavoriteTests : AppTest
 {
-	void StartOnTarget()
-	{
-		Launch();
-		Launch();
-		Do("CodeField CodeViewScript.Hide");
-		EnterCode("12345");
-		Do("see target1test");
-	}
-
 	Dictionary<string, object> Favorites()
 	{
 		return (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(data + "/Zennerix-Favorites.json"));
@@ -25,7 +16,9 @@ public class FavoriteTests : AppTest
 	[Fact]
 	public void AddingAndRemovingAFavorite()
 	{
-		StartOnTarget();
+		Launch();
+		Launch();
+		SeeArtwork();
 		Do("Found InfosTargetScript.AddToFavorite");
 		var favorite = (Dictionary<string, object>)Favorites()["12345"];
 		Assert.Equal("Blue Hour Pier", favorite["title"]);
@@ -48,7 +41,9 @@ public class FavoriteTests : AppTest
 	[Fact]
 	public void ListShowsOneRowPerValidFavorite()
 	{
-		StartOnTarget();
+		Launch();
+		Launch();
+		SeeArtwork();
 		Do("Found InfosTargetScript.AddToFavorite");
 		Dictionary<string, object> favorites = Favorites();
 		favorites["777"] = new Dictionary<string, object> { { "title", "No id" }, { "displayProductType", "Print" } };
@@ -116,7 +111,9 @@ public class FavoriteTests : AppTest
 	[Fact]
 	public void SharingTheLinkAndThePhoto()
 	{
-		StartOnTarget();
+		Launch();
+		Launch();
+		SeeArtwork();
 		Do("Found InfosTargetScript.Buy");
 		Assert.True(Printed("startActivity Intent(action=android.intent.action.CHOOSER, android.intent.extra.TITLE=Share, Intent(action=android.intent.action.SEND, type=text/plain, android.intent.extra.TEXT=Blue Hour Pier https://artshop.example/products/12345))"));
 

@@ -14,19 +14,12 @@ public class PhotoTests : AppTest
 		return (List<object>)((Dictionary<string, object>)album["screenshots"])["Target"];
 	}
 
-	void StartOnTarget()
-	{
-		Launch();
-		Launch();
-		Do("CodeField CodeViewScript.Hide");
-		EnterCode("12345");
-		Do("see target1test");
-	}
-
 	[Fact]
 	public void ShortPressTakesAPhoto()
 	{
-		StartOnTarget();
+		Launch();
+		Launch();
+		SeeArtwork();
 		Do("press 0.2");
 		Assert.Equal("Screen2", ActualScreen());
 		Assert.False(app.Find("Found").activeSelf);
@@ -49,7 +42,9 @@ public class PhotoTests : AppTest
 	[Fact]
 	public void PhotoIsListedWithItsThumbnail()
 	{
-		StartOnTarget();
+		Launch();
+		Launch();
+		SeeArtwork();
 		Do("press 0.2");
 		var shot = (Dictionary<string, object>)Album()[0];
 		var thumbnail = new Texture2D(1, 1);
@@ -61,7 +56,9 @@ public class PhotoTests : AppTest
 	[Fact]
 	public void LongPressRecordsAClipAndPlaysItBack()
 	{
-		StartOnTarget();
+		Launch();
+		Launch();
+		SeeArtwork();
 		Do("press 1", "wait 2");
 		Assert.Equal("Screen2", ActualScreen());
 		var clip = (Dictionary<string, object>)Album()[0];
@@ -84,7 +81,9 @@ public class PhotoTests : AppTest
 	[Fact]
 	public void LibraryShowsThumbnailsThreeARowAndOpensPhotosAndClips()
 	{
-		StartOnTarget();
+		Launch();
+		Launch();
+		SeeArtwork();
 		Do("press 1", "wait 2");
 		for (int i = 0; i < 3; i++)
 		{

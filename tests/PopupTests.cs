@@ -6,13 +6,6 @@ using Xunit;
 /// <summary>Jobs 13, 14 and 15: the gift pop-up, the rate pop-up and the view statistics.</summary>
 public class PopupTests : AppTest
 {
-	void StartOnTarget()
-	{
-		Do("CodeField CodeViewScript.Hide");
-		EnterCode("12345");
-		Do("see target1test");
-	}
-
 	Vector3 GiftPosition()
 	{
 		return app.Find("Gift").transform.position;
@@ -23,13 +16,13 @@ public class PopupTests : AppTest
 	{
 		Launch();
 		Launch();
-		StartOnTarget();
+		SeeArtwork();
 		Assert.Equal(new Vector3(540, -960, 0).ToString(), GiftPosition().ToString());
 		Do("wait 5");
 		Assert.Equal(new Vector3(540, 960, 0).ToString(), GiftPosition().ToString());
 
 		Launch();
-		StartOnTarget();
+		SeeArtwork();
 		Do("wait 6");
 		Assert.Equal(new Vector3(540, -960, 0).ToString(), GiftPosition().ToString());
 	}
@@ -38,7 +31,7 @@ public class PopupTests : AppTest
 	public void SubscribingWithAnEmailPostsItWithTheFavoritesLinks()
 	{
 		Launch();
-		StartOnTarget();
+		SeeArtwork();
 		Do("Found InfosTargetScript.AddToFavorite", "type GiftEmail not an email", "Gift GiftScript.Subscribe");
 		Assert.False(Printed("Mixpanel event Subscription"));
 
@@ -53,7 +46,7 @@ public class PopupTests : AppTest
 		Assert.Equal(new Vector3(540, -960, 0).ToString(), GiftPosition().ToString());
 
 		Launch();
-		StartOnTarget();
+		SeeArtwork();
 		Do("wait 6");
 		Assert.Equal(new Vector3(540, -960, 0).ToString(), GiftPosition().ToString());
 	}
@@ -96,7 +89,7 @@ public class PopupTests : AppTest
 	{
 		Launch();
 		Launch();
-		StartOnTarget();
+		SeeArtwork();
 		Do("lose target1test", "see target1test");
 		string stats = File.ReadAllText(data + "/stats.json");
 		Assert.Equal("{\"targets\":[{\"id\":1,\"scan_count\":2,\"images\":[{\"id\":12345,\"view_count\":2}]}]}", stats);
@@ -110,7 +103,7 @@ public class PopupTests : AppTest
 		Launch();
 		Launch();
 		Get<StatsManagerScript>("ARCamera").url = Server + "/nowhere";
-		StartOnTarget();
+		SeeArtwork();
 		Assert.True(Printed("404 Not Found"));
 		Assert.Equal(1, PlayerPrefs.GetInt("dataToSave"));
 
@@ -118,7 +111,7 @@ public class PopupTests : AppTest
 		Assert.Equal(0, PlayerPrefs.GetInt("dataToSave"));
 
 		Get<StatsManagerScript>("ARCamera").url = Server + "/nowhere";
-		StartOnTarget();
+		SeeArtwork();
 		Get<StatsManagerScript>("ARCamera").url = Server + "/stats";
 		Do("wait 290");
 		Assert.Equal(1, PlayerPrefs.GetInt("dataToSave"));

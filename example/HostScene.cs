@@ -229,7 +229,7 @@ public static class HostScene
 	}
 
 	/// <summary>
-	/// An element of the AR screen. Its flags, one letter a state, say when it shows: T taking a
+	/// An element of the UI switchboard. Its flags, one letter a state, say when it shows: T taking a
 	/// photo, V viewing one, C before the first code, F target found, L target lost.
 	/// </summary>
 	static GameObject Element(string name, Transform parent, string flags, params Type[] components)

@@ -183,11 +183,6 @@ public abstract class TrackableBehaviour : MonoBehaviour
 	[System.NonSerialized] readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 	[System.NonSerialized] Status status = Status.NOT_FOUND;
 
-	public Status CurrentStatus
-	{
-		get { return status; }
-	}
-
 	public Trackable Trackable
 	{
 		get { return trackable; }

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		/// <summary>The phone's external storage, set by the host.</summary>
 		public static string externalStorageDirectory;
@@ -28,10 +28,6 @@ namespace UnityEngine
 		AndroidJavaObject(string className, string value) : this(className)
 		{
 			this.value = value;
-		}
-
-		public void Dispose()
-		{
 		}
 
 		public void Call(string methodName, params object[] args)

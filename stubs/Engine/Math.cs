@@ -25,11 +25,6 @@ namespace UnityEngine
 			get { return x * x + y * y; }
 		}
 
-		public float magnitude
-		{
-			get { return (float)Math.Sqrt(sqrMagnitude); }
-		}
-
 		public static Vector2 operator +(Vector2 a, Vector2 b)
 		{
 			return new Vector2(a.x + b.x, a.y + b.y);
@@ -196,18 +191,9 @@ namespace UnityEngine
 			this.a = a;
 		}
 
-		public Color(float r, float g, float b) : this(r, g, b, 1)
-		{
-		}
-
 		public static Color white
 		{
 			get { return new Color(1, 1, 1, 1); }
-		}
-
-		public static Color black
-		{
-			get { return new Color(0, 0, 0, 1); }
 		}
 
 		public static Color gray
@@ -229,11 +215,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static int Min(int a, int b)
-		{
-			return Math.Min(a, b);
-		}
-
-		public static float Min(float a, float b)
 		{
 			return Math.Min(a, b);
 		}

@@ -181,10 +181,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		/// <summary>Giving typeof(RectTransform) makes it a UI object.</summary>
 		public GameObject(string name, params Type[] components)
 		{
@@ -205,11 +201,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return m_Transform; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public bool activeSelf
@@ -383,12 +374,6 @@ namespace UnityEngine
 		{
 			get { return owner.name; }
 			set { owner.name = value; }
-		}
-
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
 		}
 
 		public T GetComponent<T>()

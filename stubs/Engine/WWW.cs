@@ -1,7 +1,7 @@
-// Stand-in for the game engine's WWW: a GET, or a POST of bytes with headers, over HTTP, or the
-// reading of a local file (a path or a file:// URL). It runs in the background; a coroutine that
-// yields it resumes once it is done. An answer other than 2xx sets error in the engine's form,
-// "404 Not Found".
+// Stand-in for the game engine's WWW: a GET, or a POST of bytes with headers, over HTTP (printed),
+// or the reading of a local file (a path or a file:// URL). It runs in the background; a coroutine
+// that yields it resumes once it is done. An answer other than 2xx sets error in the engine's
+// form, "404 Not Found".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +27,7 @@ namespace UnityEngine
 			EngineHost.requests.Add(this);
 			if (url.StartsWith("http://") || url.StartsWith("https://"))
 			{
+				Debug.Log("WWW " + (postData == null ? "GET " : "POST ") + url);
 				task = Send(url, postData, headers);
 				return;
 			}

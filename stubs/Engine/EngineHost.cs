@@ -135,8 +135,8 @@ namespace UnityEngine
 			frameCount++;
 			Time.deltaTime = frameTime;
 			Time.time += frameTime;
-			MonoBehaviour[] behaviours = EngineHost.behaviours.ToArray();
-			foreach (MonoBehaviour b in behaviours)
+			MonoBehaviour[] running = behaviours.ToArray();
+			foreach (MonoBehaviour b in running)
 			{
 				if (!b.started && Runs(b))
 				{
@@ -148,7 +148,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			foreach (MonoBehaviour b in behaviours)
+			foreach (MonoBehaviour b in running)
 			{
 				if (b.started && Runs(b))
 				{

@@ -9,6 +9,8 @@
 //   press <seconds>                            a finger on the record button for that long
 //   pinch <factor>                             two fingers spread by that factor, then lifted
 //   orient <DeviceOrientation> | wait <seconds> | show <object> | quit
+//
+// An object named in a command may end in #N for the N-th object of that name (#1 the first).
 using System;
 using System.IO;
 using System.Linq;
@@ -53,10 +55,19 @@ public class App
 		return app;
 	}
 
-	/// <summary>An object of the scene by name, an active one first.</summary>
+	/// <summary>
+	/// An object of the scene by name, an active one first; "name#N" is the N-th object of that name
+	/// in the scene's order.
+	/// </summary>
 	public GameObject Find(string name)
 	{
-		return EngineHost.SceneObjects().Where(go => go.name == name).OrderBy(go => go.activeInHierarchy ? 0 : 1).FirstOrDefault();
+		string[] parts = name.Split('#');
+		var named = EngineHost.SceneObjects().Where(go => go.name == parts[0]);
+		if (parts.Length > 1)
+		{
+			return named.ElementAtOrDefault(int.Parse(parts[1]) - 1);
+		}
+		return named.OrderBy(go => go.activeInHierarchy ? 0 : 1).FirstOrDefault();
 	}
 
 	/// <summary>Frames for that much game time, each waiting up to a frame's time for the web.</summary>
@@ -101,7 +112,7 @@ public class App
 			case "see":
 			case "lose":
 				TrackerManager.Instance.GetStateManager().GetTrackableBehaviours().First(tb => tb.TrackableName == words[1])
-					.OnTrackerUpdate(words[0] == "see" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
+					.SetInView(words[0] == "see");
 				break;
 			case "press":
 				Press(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
@@ -182,7 +193,10 @@ public class App
 		Input.touches = new Touch[0];
 	}
 
-	/// <summary>The subtree as a person would see it: active objects, texts, images, places and scales.</summary>
+	/// <summary>
+	/// The subtree as a person would see it: active objects, places, scales and UI sizes, texts,
+	/// images and a button's pressed sprite, a sprite by its name where it has one.
+	/// </summary>
 	void Show(Transform t, string indent)
 	{
 		if (!t.gameObject.activeInHierarchy)
@@ -194,6 +208,11 @@ public class App
 		InputField field = t.GetComponent<InputField>();
 		Image image = t.GetComponent<Image>();
 		Renderer renderer = t.GetComponent<Renderer>();
+		Button button = t.GetComponent<Button>();
+		if (t is RectTransform rect)
+		{
+			line += " size " + rect.sizeDelta;
+		}
 		if (text != null)
 		{
 			line += " text \"" + text.text + "\"" + (text.color.a == 0 ? " (faded out)" : "");
@@ -204,7 +223,11 @@ public class App
 		}
 		if (image != null)
 		{
-			line += image.enabled && image.sprite != null ? " image " + image.sprite.rect.width + "x" + image.sprite.rect.height : " no image";
+			line += image.enabled && image.sprite != null ? " image " + SpriteName(image.sprite) : " no image";
+		}
+		if (button != null && button.spriteState.pressedSprite != null)
+		{
+			line += " pressed " + SpriteName(button.spriteState.pressedSprite);
 		}
 		if (renderer != null)
 		{
@@ -215,5 +238,10 @@ public class App
 		{
 			Show(t.GetChild(i), indent + "  ");
 		}
+	}
+
+	static string SpriteName(Sprite sprite)
+	{
+		return string.IsNullOrEmpty(sprite.name) ? sprite.rect.width + "x" + sprite.rect.height : sprite.name;
 	}
 }

@@ -123,6 +123,7 @@ public static class HostScene
 		post.infosGameObject = found;
 		post.screen2 = screen2;
 		photo.AddComponent<VideoPlaybackScript>().playButton = Ui("PlayButton", screen2.transform, typeof(Image));
+		photo.GetComponent<VideoPlaybackScript>().playButton.SetActive(false);
 		VideoRecorderScript recorder = video.AddComponent<VideoRecorderScript>();
 		recorder.photo = photo;
 		recorder.screen2 = screen2;
@@ -153,6 +154,7 @@ public static class HostScene
 		giftScript.positionHidden = new Vector3(0.5f, -0.5f, 0);
 		giftScript.inputEmail = Ui("GiftEmail", gift.transform, typeof(InputField)).GetComponent<InputField>();
 		giftScript.loading = Ui("GiftLoading", gift.transform);
+		giftScript.loading.SetActive(false);
 		GameObject rate = Ui("Rate", canvas);
 		RateAppScript rateScript = rate.AddComponent<RateAppScript>();
 		rateScript.launchCountEnabled = true;
@@ -302,6 +304,11 @@ public static class HostScene
 		{
 			uv[i] = corners[i % 4];
 		}
+		// The picture face, as the engine's cube mesh lays it out.
+		uv[4] = new Vector2(0, 1);
+		uv[5] = new Vector2(1, 1);
+		uv[8] = new Vector2(0, 0);
+		uv[9] = new Vector2(1, 0);
 		var mesh = new Mesh { name = "Box", uv = uv, uv1 = uv };
 		painting.GetComponent<MeshFilter>().sharedMesh = mesh;
 		var paper = new Material("Paper");

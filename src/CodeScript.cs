@@ -174,6 +174,8 @@ public class CodeScript : MonoBehaviour {
 		// The previous firstOpen is saved so that an image failure can restore it.
 		lastFirstOpen = CodeViewScript.firstOpen;
 		CodeViewScript.firstOpen = false;
+		// The first code starts the UI switchboard, as closing the code screen does.
+		TargetVisibleScript.started = true;
 		TargetVisibleScript.InputFirstCode();
         Dictionary<string, object> targetInfos = (Dictionary<string, object>)Json.Deserialize(json);
 		LoadCode(targetInfos, theCode);

@@ -138,10 +138,11 @@ public class PostPhotos : MonoBehaviour
         PelbenixHooksUnity.screenshotPath = "/Screenshots/Zennerix-" + currentScreenShotId + ".jpg";
         File.WriteAllBytes(Application.persistentDataPath + "/Screenshots/Zennerix-" + currentScreenShotId + ".jpg", screenshot);
 
-        // The library shows each photo by a square thumbnail a third of the screen width wide.
+        // The library shows each photo by its centred square, scaled to a third of the screen width.
         int thumbnailSize = (int)(Screen.width / 3f);
-        Texture2D thumbnail = new Texture2D(width, height, TextureFormat.RGB24, false);
-        thumbnail.SetPixels(tex.GetPixels());
+        int side = Mathf.Min(width, height);
+        Texture2D thumbnail = new Texture2D(side, side, TextureFormat.RGB24, false);
+        thumbnail.SetPixels(tex.GetPixels((width - side) / 2, (height - side) / 2, side, side));
         TextureScale.Bilinear(thumbnail, thumbnailSize, thumbnailSize);
         File.WriteAllBytes(Application.persistentDataPath + "/Screenshots/Zennerix-" + currentScreenShotId + "-thumbnail.jpg", thumbnail.EncodeToJPG());
         Destroy(thumbnail);

@@ -250,6 +250,9 @@ public class UVMaker : MonoBehaviour
 
     public void InitAluminium()
     {
+        isAcrylicc = false;
+        isPrint = false;
+
         meshRendererCached.sharedMaterial = aluminium;
         textureCached = targetTexture;
         currentThickness = aluminiumThickness;
@@ -524,7 +527,7 @@ public class UVMaker : MonoBehaviour
     {
 
         float borderSizeZ = 0;
-        float textureToBorderSize = 1 / zoomScript._actualSize[1];
+        float textureToBorderSize = 1f / zoomScript._actualSize[1];
         // This factor turns a z-relative size into an x-relative one, keeping physical widths
         // equal on a panel that is not square.
         float borderSizeX = textureToBorderSize * textureCached.height / textureCached.width;
@@ -634,7 +637,7 @@ public class UVMaker : MonoBehaviour
         pos.y = 0.15f;
         transformCached.localPosition = pos;
 
-        float textureToBorderSize = 1 / zoomScript._actualSize[1];
+        float textureToBorderSize = 1f / zoomScript._actualSize[1];
         float textureWidthToBorderSize = textureToBorderSize * textureCached.height / textureCached.width;
         // This is the panel's depth expressed in the units of _actualSize[1]. It assumes the
         // chosen size is already applied to localScale.z, so SetFloater has to run after

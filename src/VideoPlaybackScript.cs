@@ -78,11 +78,9 @@ public class VideoPlaybackScript : MonoBehaviour
     {
         if (!playing)
             return;
+        timeBeforeChangingFrame -= Time.deltaTime;
         if (timeBeforeChangingFrame > 0)
-        {
-            timeBeforeChangingFrame -= Time.deltaTime;
             return;
-        }
 
         // 0.04 s per frame gives about 25 frames per second; any overshoot is dropped, not carried
         // over.

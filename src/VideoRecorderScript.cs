@@ -52,12 +52,14 @@ public class VideoRecorderScript : MonoBehaviour {
 			timeBeforeNextFrame = timeBetweenFrames;
 		}
 
-		// The first frame is the still and, scaled to a third of the screen width, the thumbnail.
+		// The first frame is the still and, its centred square scaled to a third of the screen
+		// width, the thumbnail.
 		string file = folder + "1.jpg";
 		tex.LoadImage(File.ReadAllBytes(Application.persistentDataPath + file));
 		int size = (int)(Screen.width / 3f);
-		Texture2D thumbnail = new Texture2D(width, height, TextureFormat.RGB24, false);
-		thumbnail.SetPixels(tex.GetPixels());
+		int side = Mathf.Min(width, height);
+		Texture2D thumbnail = new Texture2D(side, side, TextureFormat.RGB24, false);
+		thumbnail.SetPixels(tex.GetPixels((width - side) / 2, (height - side) / 2, side, side));
 		TextureScale.Bilinear(thumbnail, size, size);
 		File.WriteAllBytes(Application.persistentDataPath + folder + "thumbnail.jpg", thumbnail.EncodeToJPG());
 		Destroy(thumbnail);

@@ -148,12 +148,17 @@ public class ZoomScript : MonoBehaviour
       if(!moving){
 
 
-         // A height already on an offered size needs no easing, so the method stops here.
+         // A height already on an offered size needs no easing, so the method stops here, with
+         // that size chosen and shown, as after an eased snap.
          bool exist = false;
 
          for(int i = 0; i < _sizes.Length; i++){
             if(_actualSize[1] == _sizes[i][1]){
                exist = true; 
+               if(smoothToHeight != _sizes[i][1]){
+                  smoothToHeight = _sizes[i][1];
+                  SizeScript.instance.label.text = _sizes[i][0] / 1.0f + "\" x " + _sizes[i][1] / 1.0f + "\"";
+               }
             }
          }
          if(exist)return;

@@ -2,13 +2,32 @@
 // is sent anywhere: each call prints what would be sent.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public static class Mixpanel
 {
 	public static string Token;
-	public static string DistinctID = Guid.NewGuid().ToString("N");
+	static string distinctID;
 	public static Dictionary<string, object> SuperProperties = new Dictionary<string, object>();
+
+	/// <summary>Drawn at the first launch and kept in the player's data folder, as the library keeps it on the phone.</summary>
+	public static string DistinctID
+	{
+		get
+		{
+			if (distinctID == null)
+			{
+				string file = Path.Combine(Application.persistentDataPath, "mixpanel-distinct-id");
+				if (!File.Exists(file))
+				{
+					File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+				}
+				distinctID = File.ReadAllText(file);
+			}
+			return distinctID;
+		}
+	}
 
 	public static void SendEvent(string eventName)
 	{

@@ -148,14 +148,15 @@ public class CodeTests : AppTest
 		Launch();
 		Do("CodeField CodeViewScript.Hide");
 		MeshRenderer painting = Target1().transform.GetChild(0).GetComponent<MeshRenderer>();
-		painting.enabled = false;
+		Assert.False(painting.enabled);
 		Do("see target1test");
 		Assert.False(painting.enabled);
 		Assert.False(app.Find("Found").activeSelf);
 
+		// Seen before the code, the artwork shows once loaded; a second look is no second view.
 		EnterCode("12345");
-		Do("see target1test");
 		Assert.True(painting.enabled);
+		Do("see target1test");
 		Assert.True(Target1().transform.GetChild(0).GetComponent<Collider>().enabled);
 		Assert.True(app.Find("Found").activeSelf);
 		Assert.Equal("Blue Hour Pier", Get<Text>("Title").text);
@@ -181,15 +182,17 @@ public class CodeTests : AppTest
 	}
 
 	[Fact]
-	public void NothingIsReportedWhileTheTrackerIsStopped()
+	public void AStoppedTrackerLosesEveryTargetAndReportsNothing()
 	{
 		Launch();
 		Launch();
 		EnterCode("12345");
-		MeshRenderer painting = Target1().transform.GetChild(0).GetComponent<MeshRenderer>();
-		painting.enabled = false;
-		TrackerManager.Instance.GetTracker<ImageTracker>().Stop();
 		Do("see target1test");
+		MeshRenderer painting = Target1().transform.GetChild(0).GetComponent<MeshRenderer>();
+		Assert.True(painting.enabled);
+		TrackerManager.Instance.GetTracker<ImageTracker>().Stop();
+		Assert.False(painting.enabled);
+		Do("lose target1test", "see target1test");
 		Assert.False(painting.enabled);
 	}
 }

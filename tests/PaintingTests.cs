@@ -37,9 +37,11 @@ public class PaintingTests : AppTest
 		Assert.Equal(Vector2.zero.ToString(), uv[10].ToString());
 		Assert.Equal("Paper (Instance)", uvMaker.GetComponent<MeshRenderer>().sharedMaterial.name);
 		Assert.Same(uvMaker.targetTexture, uvMaker.GetComponent<MeshRenderer>().sharedMaterial.mainTexture);
+		// Borders 2" wide on a 24" high picture.
 		Assert.Equal("Black", Material(uvMaker.borders[2]));
-		Near(0.5f, uvMaker.borders[2].localPosition.x);
-		Near(-0.5f, uvMaker.borders[0].localPosition.z);
+		Near(0.0417f, uvMaker.borders[0].localScale.z);
+		Near(-0.5208f, uvMaker.borders[0].localPosition.z);
+		Near(0.5313f, uvMaker.borders[2].localPosition.x);
 		Assert.Equal(Vector3.zero.ToString(), uvMaker.back.localScale.ToString());
 
 		// A print with no frame lies almost flat.
@@ -75,19 +77,22 @@ public class PaintingTests : AppTest
 	}
 
 	[Fact]
-	public void AluminiumAndAcrylicEdgesTakeTheirSideMaterials()
+	public void AcrylicAndAluminiumEdgesTakeTheirSideMaterials()
 	{
-		UVMaker uvMaker = Load("34567");
+		UVMaker uvMaker = Load("45678");
+		Assert.Equal("Acrylic (Instance)", uvMaker.GetComponent<MeshRenderer>().sharedMaterial.name);
+		Assert.Equal("AcrylicSide", Material(uvMaker.borders[1]));
+		Assert.Equal(0, uvMaker.borders[1].localPosition.y);
+		// The whole picture on the front face.
+		Vector2[] uv = uvMaker.GetComponent<MeshFilter>().mesh.uv;
+		Assert.Equal("(0, 1) (1, 1) (0, 0) (1, 0)", uv[4] + " " + uv[5] + " " + uv[8] + " " + uv[9]);
+
+		EnterCode("34567");
 		Assert.Equal("Aluminium (Instance)", uvMaker.GetComponent<MeshRenderer>().sharedMaterial.name);
 		Assert.Equal("AluminiumSide", Material(uvMaker.borders[0]));
 		Do("Frame FrameScript.SetBlackFrame");
 		Assert.Equal("Black", Material(uvMaker.floaters[0]));
 		Assert.Equal("AluminiumSide", Material(uvMaker.borders[0]));
-
-		EnterCode("45678");
-		Assert.Equal("Acrylic (Instance)", uvMaker.GetComponent<MeshRenderer>().sharedMaterial.name);
-		Assert.Equal("AcrylicSide", Material(uvMaker.borders[1]));
-		Assert.Equal(0, uvMaker.borders[1].localPosition.y);
 	}
 
 	[Fact]
@@ -125,5 +130,11 @@ public class PaintingTests : AppTest
 		Do("pinch 0.8");
 		Assert.Equal("16\" x 24\"", Get<Text>("SizeLabel").text);
 		Near(2, uvMaker.scale);
+
+		// Past the largest size the pinch holds there, and that size is the one chosen.
+		Do("pinch 2");
+		Assert.Equal("24\" x 36\"", Get<Text>("SizeLabel").text);
+		Do("Size SizeScript.SetSmaller");
+		Assert.Equal("16\" x 24\"", Get<Text>("SizeLabel").text);
 	}
 }

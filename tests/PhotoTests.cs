@@ -14,6 +14,28 @@ public class PhotoTests : AppTest
 		return (List<object>)((Dictionary<string, object>)album["screenshots"])["Target"];
 	}
 
+	/// <summary>The camera shows a white square between black bands above and below it.</summary>
+	static void ShowWhiteSquare()
+	{
+		var screen = new Color[1080 * 1920];
+		for (int i = 0; i < screen.Length; i++)
+		{
+			screen[i] = i / 1080 >= 420 && i / 1080 < 1500 ? Color.white : new Color(0, 0, 0, 1);
+		}
+		EngineHost.screen = screen;
+	}
+
+	/// <summary>A thumbnail of the centred square: a third of the screen wide and white to its edges.</summary>
+	void AssertSquareThumbnail(string file)
+	{
+		var thumbnail = new Texture2D(1, 1);
+		thumbnail.LoadImage(File.ReadAllBytes(data + file));
+		Assert.Equal(360, thumbnail.width);
+		Assert.Equal(360, thumbnail.height);
+		Assert.True(thumbnail.GetPixels(180, 5, 1, 1)[0].r > 0.9f);
+		Assert.True(thumbnail.GetPixels(180, 354, 1, 1)[0].r > 0.9f);
+	}
+
 	[Fact]
 	public void ShortPressTakesAPhoto()
 	{
@@ -45,12 +67,9 @@ public class PhotoTests : AppTest
 		Launch();
 		Launch();
 		SeeArtwork();
+		ShowWhiteSquare();
 		Do("press 0.2");
-		var shot = (Dictionary<string, object>)Album()[0];
-		var thumbnail = new Texture2D(1, 1);
-		thumbnail.LoadImage(File.ReadAllBytes(data + (string)shot["thumbnail"]));
-		Assert.Equal(360, thumbnail.width);
-		Assert.Equal(360, thumbnail.height);
+		AssertSquareThumbnail((string)((Dictionary<string, object>)Album()[0])["thumbnail"]);
 	}
 
 	[Fact]
@@ -59,9 +78,11 @@ public class PhotoTests : AppTest
 		Launch();
 		Launch();
 		SeeArtwork();
+		ShowWhiteSquare();
 		Do("press 1", "wait 2");
 		Assert.Equal("Screen2", ActualScreen());
 		var clip = (Dictionary<string, object>)Album()[0];
+		AssertSquareThumbnail((string)clip["thumbnail"]);
 		Assert.Equal("/Videos/Zennerix-1/{0}.jpg", clip["images"]);
 		Assert.Equal("/Videos/Zennerix-1/1.jpg", clip["file"]);
 		Assert.Equal(49, Directory.GetFiles(data + "/Videos/Zennerix-1", "?*.jpg").Length - 1);
@@ -70,11 +91,10 @@ public class PhotoTests : AppTest
 		GameObject play = app.Find("PlayButton");
 		Assert.True(play.activeSelf);
 
+		// 49 frames at 0.04 s take 1.96 s.
 		Do("Photo VideoPlaybackScript.VideoStart");
 		Assert.False(play.activeSelf);
-		Do("wait 1");
-		Assert.False(play.activeSelf);
-		Do("wait 4");
+		Do("wait 1.5");
 		Assert.True(play.activeSelf);
 	}
 

@@ -52,6 +52,15 @@ public class ScreenTests : AppTest
 	}
 
 	[Fact]
+	public void FirstCodeTypedOnTheCodeScreenStartsTheUi()
+	{
+		Launch();
+		EnterCode("12345");
+		Do("Welcome SceneLoader.Load", "lose target1test");
+		Assert.Equal(new[] { "Framer", "Help", "Capture", "Logo", "NewCode", "InfoButton", "Favorite", "BackCode" }, Shown());
+	}
+
+	[Fact]
 	public void NothingIsRedrawnBeforeTheUiIsStarted()
 	{
 		Launch();

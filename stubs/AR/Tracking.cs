@@ -1,8 +1,9 @@
 // Stand-in for the AR tracking plug-in, in the global namespace as the scripts use it. Nothing is
 // tracked or drawn: a dataset is read from its XML file and gives one scene object with an
-// ImageTargetBehaviour per image target, and the host's camera reports what it sees through
-// TrackableBehaviour.OnTrackerUpdate. A report reaches the handlers only while the tracker runs
-// and the target's dataset is active.
+// ImageTargetBehaviour per image target, and the host's camera tells each target whether it is in
+// view (TrackableBehaviour.SetInView). While the tracker runs, a target of an active dataset is
+// TRACKED in view and NOT_FOUND out of it; a stopped tracker loses every target. The handlers hear
+// of a change of status only, from UNKNOWN at first.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -60,12 +61,27 @@ public class ImageTracker : Tracker
 	public override bool Start()
 	{
 		IsActive = true;
+		foreach (TrackableBehaviour tb in TrackerManager.Instance.GetStateManager().GetTrackableBehaviours())
+		{
+			if (active.Contains(tb.dataSet))
+			{
+				tb.OnTrackerUpdate(tb.inView ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
+			}
+		}
 		return true;
 	}
 
 	public override void Stop()
 	{
+		if (!IsActive)
+		{
+			return;
+		}
 		IsActive = false;
+		foreach (TrackableBehaviour tb in TrackerManager.Instance.GetStateManager().GetTrackableBehaviours())
+		{
+			tb.OnTrackerUpdate(TrackableBehaviour.Status.NOT_FOUND);
+		}
 	}
 
 	public DataSet CreateDataSet()
@@ -181,7 +197,8 @@ public abstract class TrackableBehaviour : MonoBehaviour
 	[System.NonSerialized] internal Trackable trackable;
 	[System.NonSerialized] internal DataSet dataSet;
 	[System.NonSerialized] readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
-	[System.NonSerialized] Status status = Status.NOT_FOUND;
+	[System.NonSerialized] Status status = Status.UNKNOWN;
+	[System.NonSerialized] internal bool inView;
 
 	public Trackable Trackable
 	{
@@ -198,11 +215,21 @@ public abstract class TrackableBehaviour : MonoBehaviour
 		handlers.Add(handler);
 	}
 
-	/// <summary>The host's camera reports what it sees of this target.</summary>
+	/// <summary>The host's camera gets this target in view or loses it.</summary>
+	public void SetInView(bool seen)
+	{
+		inView = seen;
+		ImageTracker tracker = TrackerManager.Instance.GetTracker<ImageTracker>();
+		if (tracker.IsActive && tracker.GetActiveDataSets().Contains(dataSet))
+		{
+			OnTrackerUpdate(seen ? Status.TRACKED : Status.NOT_FOUND);
+		}
+	}
+
+	/// <summary>The tracker gives this target a status; the handlers hear of a change only.</summary>
 	public void OnTrackerUpdate(Status newStatus)
 	{
-		ImageTracker tracker = TrackerManager.Instance.GetTracker<ImageTracker>();
-		if (!tracker.IsActive || !tracker.GetActiveDataSets().Contains(dataSet))
+		if (newStatus == status)
 		{
 			return;
 		}

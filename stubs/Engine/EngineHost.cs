@@ -26,6 +26,12 @@ namespace UnityEngine
 		/// <summary>Game time of one frame, in seconds.</summary>
 		public static float frameTime = 0.04f;
 
+		/// <summary>
+		/// What the screen shows for ReadPixels, Screen.width x Screen.height colours from the bottom
+		/// row; a plain grey frame when not set.
+		/// </summary>
+		public static Color[] screen;
+
 		/// <summary>Everything printed since the last reset: logs, opened links, shares, sends.</summary>
 		public static List<string> printed = new List<string>();
 

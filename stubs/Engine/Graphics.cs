@@ -1,7 +1,7 @@
 // Stand-in for the game engine's graphics: textures with real pixels (PNG and JPEG through
 // StbImageSharp and StbImageWriteSharp), sprites, materials, meshes, renderers, colliders,
 // cameras and animators. Nothing is drawn: the screen that ReadPixels copies is a plain grey
-// frame of Screen.width x Screen.height.
+// frame of Screen.width x Screen.height, or what the host puts in EngineHost.screen.
 using System;
 using System.IO;
 using StbImageSharp;
@@ -161,13 +161,19 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>Copies a block of the screen, a plain grey frame, to the given place.</summary>
+		/// <summary>Copies a block of the screen to the given place.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			int w = (int)Math.Min(source.width, Screen.width - source.x);
 			int h = (int)Math.Min(source.height, Screen.height - source.y);
 			var screen = new Color[w * h];
-			Array.Fill(screen, Color.gray);
+			for (int j = 0; j < h; j++)
+			{
+				for (int i = 0; i < w; i++)
+				{
+					screen[j * w + i] = EngineHost.screen != null ? EngineHost.screen[((int)source.y + j) * Screen.width + (int)source.x + i] : Color.gray;
+				}
+			}
 			SetPixels(destX, destY, w, h, screen);
 		}
 	}

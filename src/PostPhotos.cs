@@ -138,14 +138,7 @@ public class PostPhotos : MonoBehaviour
         PelbenixHooksUnity.screenshotPath = "/Screenshots/Zennerix-" + currentScreenShotId + ".jpg";
         File.WriteAllBytes(Application.persistentDataPath + "/Screenshots/Zennerix-" + currentScreenShotId + ".jpg", screenshot);
 
-        // The library shows each photo by its centred square, scaled to a third of the screen width.
-        int thumbnailSize = (int)(Screen.width / 3f);
-        int side = Mathf.Min(width, height);
-        Texture2D thumbnail = new Texture2D(side, side, TextureFormat.RGB24, false);
-        thumbnail.SetPixels(tex.GetPixels((width - side) / 2, (height - side) / 2, side, side));
-        TextureScale.Bilinear(thumbnail, thumbnailSize, thumbnailSize);
-        File.WriteAllBytes(Application.persistentDataPath + "/Screenshots/Zennerix-" + currentScreenShotId + "-thumbnail.jpg", thumbnail.EncodeToJPG());
-        Destroy(thumbnail);
+        SaveThumbnail(tex, "/Screenshots/Zennerix-" + currentScreenShotId + "-thumbnail.jpg");
 
 
         // Every photo is filed under this single key in the album JSON.
@@ -207,5 +200,20 @@ public class PostPhotos : MonoBehaviour
         System.GC.Collect();
 
 
+    }
+
+    /// <summary>
+    /// The library shows each photo or clip by the centred square of its capture, scaled to a third
+    /// of the screen width; file is relative to persistentDataPath.
+    /// </summary>
+    public static void SaveThumbnail(Texture2D tex, string file)
+    {
+        int thumbnailSize = (int)(Screen.width / 3f);
+        int side = Mathf.Min(tex.width, tex.height);
+        Texture2D thumbnail = new Texture2D(side, side, TextureFormat.RGB24, false);
+        thumbnail.SetPixels(tex.GetPixels((tex.width - side) / 2, (tex.height - side) / 2, side, side));
+        TextureScale.Bilinear(thumbnail, thumbnailSize, thumbnailSize);
+        File.WriteAllBytes(Application.persistentDataPath + file, thumbnail.EncodeToJPG());
+        Destroy(thumbnail);
     }
 }

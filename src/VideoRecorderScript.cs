@@ -52,17 +52,10 @@ public class VideoRecorderScript : MonoBehaviour {
 			timeBeforeNextFrame = timeBetweenFrames;
 		}
 
-		// The first frame is the still and, its centred square scaled to a third of the screen
-		// width, the thumbnail.
+		// The first frame is the still and gives the thumbnail, as a photo does.
 		string file = folder + "1.jpg";
 		tex.LoadImage(File.ReadAllBytes(Application.persistentDataPath + file));
-		int size = (int)(Screen.width / 3f);
-		int side = Mathf.Min(width, height);
-		Texture2D thumbnail = new Texture2D(side, side, TextureFormat.RGB24, false);
-		thumbnail.SetPixels(tex.GetPixels((width - side) / 2, (height - side) / 2, side, side));
-		TextureScale.Bilinear(thumbnail, size, size);
-		File.WriteAllBytes(Application.persistentDataPath + folder + "thumbnail.jpg", thumbnail.EncodeToJPG());
-		Destroy(thumbnail);
+		PostPhotos.SaveThumbnail(tex, folder + "thumbnail.jpg");
 
 		// Filed under "Target" as PostPhotos files photos; "images" marks it as a clip.
 		if(!File.Exists(Application.persistentDataPath + "/Zennerix-Photos.json"))

@@ -42,7 +42,7 @@ public class FavoriteScript : MonoBehaviour {
 		Image img = imageZennerix.GetComponent<Image>();
 		if(img.sprite!=null)
 			GameObject.Destroy(img.sprite);
-		img.sprite = Sprite.Create(texture, new Rect(0f, 0f, width, height), new Vector2(0.5f, 0.5f));
+		img.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 	}
 	
 	public void Buy(){

@@ -11,6 +11,8 @@ public class PhotoDetailScript : MonoBehaviour {
     public string targetName;
     public string screenshotPath;
     public string videoPath;
+    // The texture of the photo that the last tap opened, on whichever thumbnail it was.
+    static Texture2D shownTexture;
 
     // Use this for initialization
     void Start () {
@@ -55,11 +57,16 @@ public class PhotoDetailScript : MonoBehaviour {
 
         photoComponent.enabled =true;
 
-        // Frees the sprite from the previous tap before it is replaced.
+        // Frees the sprite and the texture from the previous tap before they are replaced.
         if (photoComponent.sprite != null)
         {
             Destroy(photoComponent.sprite);
         }
+        if (shownTexture != null)
+        {
+            Destroy(shownTexture);
+        }
+        shownTexture = tex;
 
         photoComponent.sprite = Sprite.Create(tex, new Rect( 0, 0, width, height), new Vector2(0.5f,0.5f));
 

@@ -61,7 +61,8 @@ public class PhotoLibraryThumbnailScript : MonoBehaviour
         TextureScale.Bilinear(tex, picSize, picSize);
         if (thumbnail.sprite != null)
         {
-            // The old sprite is destroyed so repeated refreshes do not pile up sprites.
+            // The old sprite and its texture are destroyed so repeated refreshes do not pile them up.
+            Destroy (thumbnail.sprite.texture);
             Destroy (thumbnail.sprite);
         }
         thumbnail.sprite = Sprite.Create(tex, new Rect(0f, 0f, picSize, picSize), new Vector2(0.5f, 0.5f)); 

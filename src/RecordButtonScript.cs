@@ -62,13 +62,14 @@ public class RecordButtonScript : MonoBehaviour
             }
             else if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary)
             {
-                // After recording starts, update is cleared so this touch takes no photo when
-                // released.
+                // After recording starts, update and nextUpdate are cleared so this touch neither
+                // starts another recording nor takes a photo when released.
                 if (newTouch && (Time.time - touchTime) > touchLongTime)
                 {
                     newTouch = false;
                     longPressDetected = true;
                     update = false;
+                    nextUpdate = false;
                     Video.GetComponent<VideoRecorderScript>().StartRecord();
                     longPressDetected = false;
                 }

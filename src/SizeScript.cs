@@ -57,6 +57,10 @@ public class SizeScript : MonoBehaviour
                 if (itb.Trackable.Name == "target1test")
                 {
                     ZennerixTrackableEventHandler zennerixTrackableEventHandler = itb.gameObject.GetComponent<ZennerixTrackableEventHandler>();
+                    if (zennerixTrackableEventHandler == null)
+                    {
+                        return null;
+                    }
                     // The painting is the first child of the target, as parented by TargetManager.
                     ZoomScript zoomScript = zennerixTrackableEventHandler.transform.GetChild(0).GetComponent<ZoomScript>();
                     return zoomScript;

@@ -17,9 +17,15 @@ public class ThumbnailLoaderScript : MonoBehaviour {
 
   public void LoadThumbnails(){
     // Starts at 1, so the first child survives and only earlier thumbnails are removed.
+    // Each thumbnail's sprite and texture were made below, so they go with it.
     for(int i = 1; i < transformParent.childCount; i ++){
+      Sprite oldThumbnail = transformParent.GetChild(i).GetComponent<Image>().sprite;
+      Destroy(oldThumbnail.texture);
+      Destroy(oldThumbnail);
       Destroy(transformParent.GetChild(i).gameObject);
     }
+    // The scroll area starts again from its size at Start; the rows below enlarge it if needed.
+    transformParent.gameObject.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
     if(!File.Exists(Application.persistentDataPath + "/Zennerix-Photos.json")){
       File.WriteAllText(Application.persistentDataPath + "/Zennerix-Photos.json", "{}");
     }

@@ -228,6 +228,10 @@ public class UVMaker : MonoBehaviour
         transformCached.localScale = pr;
 
         Vector2[] uvs = meshCached.uv;
+        uvs[4] = uvs[10] = uvs[23] = new Vector2(0, 1);
+        uvs[5] = uvs[11] = uvs[17] = new Vector2(1, 1);
+        uvs[2] = uvs[8] = uvs[21] = new Vector2(0, 0);
+        uvs[3] = uvs[9] = uvs[19] = new Vector2(1, 0);
         uvs[0] = uvs[1] = uvs[6] = uvs[7] = uvs[18] = uvs[16] = uvs[20] = uvs[22] = uvs[15] = uvs[13] = uvs[12] = uvs[14] = uvs[10] = uvs[23] = uvs[11] = uvs[17] = uvs[2] = uvs[3] = uvs[21] = uvs[19] = new Vector2(0, 0);
 
         meshCached.uv = uvs;

@@ -17,6 +17,7 @@ public class VideoRecorderScript : MonoBehaviour {
 
 	private int nbFrames = 49;
 	private float timeBetweenFrames = 0.04f;
+	private Texture2D tex;
 
 	public void StartRecord(){
 		StartCoroutine("Record");
@@ -38,7 +39,10 @@ public class VideoRecorderScript : MonoBehaviour {
 
 		int width = Screen.width;
 		int height = Screen.height;
-		Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
+		// The previous clip's still is released, as PostPhotos releases its previous capture.
+		if(tex != null)
+			Destroy(tex);
+		tex = new Texture2D(width, height, TextureFormat.RGB24, false);
 		float timeBeforeNextFrame = 0;
 		for(int i = 1; i <= nbFrames; i++){
 			while(timeBeforeNextFrame > 0){

@@ -242,7 +242,7 @@ public class ZoomScript : MonoBehaviour
    /// </summary>
    public string SetBigger(){
       
-      bool match = true;
+      bool match = false;
       int index = -1;
 
       for(int i = 0; i < _sizes.Length; i++){
@@ -276,7 +276,7 @@ public class ZoomScript : MonoBehaviour
    /// </summary>
    public string SetSmaller(){
 
-      bool match = true;
+      bool match = false;
       int index = -1;
 
       for(int i = 0; i < _sizes.Length; i++){

@@ -44,7 +44,12 @@ public class FavoriteTests : AppTest
 		Launch();
 		Launch();
 		SeeArtwork();
+		// Added with the phone held sideways, so its thumbnail is a sixth of the longer side.
+		Screen.width = 1920;
+		Screen.height = 1080;
 		Do("Found InfosTargetScript.AddToFavorite");
+		Screen.width = 1080;
+		Screen.height = 1920;
 		Dictionary<string, object> favorites = Favorites();
 		favorites["777"] = new Dictionary<string, object> { { "title", "No id" }, { "displayProductType", "Print" } };
 		File.WriteAllText(data + "/Zennerix-Favorites.json", Json.Serialize(favorites));
@@ -56,7 +61,7 @@ public class FavoriteTests : AppTest
 		Assert.Equal("Blue Hour Pier", row.FindChild("Title").GetComponent<Text>().text);
 		Assert.Equal("Lena Okafor", row.FindChild("Author").GetComponent<Text>().text);
 		Assert.Equal("Fine Art Print", row.FindChild("Origin").GetComponent<Text>().text);
-		Assert.Equal(180, row.FindChild("Thumbnail").GetComponent<Image>().sprite.rect.width);
+		Assert.Equal(320, row.FindChild("Thumbnail").GetComponent<Image>().sprite.rect.width);
 		Assert.Equal(0, Get<Text>("NoFavorites").color.a);
 		Assert.True(Screen.autorotateToLandscapeLeft);
 		Assert.False(Screen.autorotateToPortrait);

@@ -79,7 +79,9 @@ public class PaintingTests : AppTest
 	[Fact]
 	public void AcrylicAndAluminiumEdgesTakeTheirSideMaterials()
 	{
-		UVMaker uvMaker = Load("45678");
+		// Acrylic after canvas.
+		UVMaker uvMaker = Load("23456");
+		EnterCode("45678");
 		Assert.Equal("Acrylic (Instance)", uvMaker.GetComponent<MeshRenderer>().sharedMaterial.name);
 		Assert.Equal("AcrylicSide", Material(uvMaker.borders[1]));
 		Assert.Equal(0, uvMaker.borders[1].localPosition.y);

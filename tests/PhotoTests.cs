@@ -128,11 +128,18 @@ public class PhotoTests : AppTest
 		Assert.Equal("Screen2", ActualScreen());
 		Assert.Equal("/Videos/Zennerix-1/1.jpg", PelbenixHooksUnity.screenshotPath);
 		Assert.True(app.Find("PlayButton").activeSelf);
+		Texture2D clipStill = Get<Image>("Photo").sprite.texture;
 
 		SceneLoader.loadScene(app.Find("Screen4"));
 		list.GetChild(4).GetComponent<PhotoDetailScript>().PhotoClicked();
 		Do("wait 0.1");
 		Assert.Equal("/Screenshots/Zennerix-4.jpg", PelbenixHooksUnity.screenshotPath);
 		Assert.Equal(1920, Get<Image>("Photo").sprite.rect.height);
+		// Each tap frees the photo of the tap before, and each reload the thumbnails before.
+		Assert.True(clipStill == null);
+		Texture2D thumbnail = list.GetChild(1).GetComponent<Image>().sprite.texture;
+		Do("Screen4 ThumbnailLoaderScript.LoadThumbnails");
+		Assert.True(thumbnail == null);
+		Assert.Equal(5, list.childCount);
 	}
 }

@@ -28,7 +28,7 @@ public class CodeScript : MonoBehaviour {
 	
 	private bool editable;
 	private	InputField codeInputField; 
-	private RectTransform tranformCached;
+	private RectTransform transformCached;
 	private bool lastFirstOpen;
 	private bool waiting;
 	/// <summary>
@@ -41,7 +41,7 @@ public class CodeScript : MonoBehaviour {
 		CodeScript.instance = this;
 		codeInputField	=	gameObject.GetComponent<InputField>();
 		code			=	string.Empty;
-		tranformCached = gameObject.GetComponent<RectTransform>();
+		transformCached = gameObject.GetComponent<RectTransform>();
 		DOTween.Init();
 		loading.SetActive(false);
 		editable = true;

@@ -33,7 +33,7 @@ public class UVMaker : MonoBehaviour
     bool haveFloatersVisible = false;
     bool isCanvas = false;
     bool isPrint = false;
-    bool isAcrylicc = false;
+    bool isAcrylic = false;
     
 
     public Texture targetTexture;
@@ -109,7 +109,7 @@ public class UVMaker : MonoBehaviour
         haveBordersVisible = false;
         haveFloatersVisible = false;
         isCanvas = true;
-        isAcrylicc = false;
+        isAcrylic = false;
         isPrint = false;
         textureCached = targetTexture;
         transformCached.GetComponent<MeshRenderer>().material.mainTexture = targetTexture;
@@ -167,7 +167,7 @@ public class UVMaker : MonoBehaviour
     public void InitPrint()
     {
         isPrint = true;
-        isAcrylicc = false;
+        isAcrylic = false;
         isCanvas = false;
 
         meshRendererCached.sharedMaterial = paper;
@@ -206,7 +206,7 @@ public class UVMaker : MonoBehaviour
 
     public void InitAcrylic()
     {
-        isAcrylicc = true;
+        isAcrylic = true;
         isPrint = false;
         isCanvas = false;
 
@@ -254,7 +254,7 @@ public class UVMaker : MonoBehaviour
 
     public void InitAluminium()
     {
-        isAcrylicc = false;
+        isAcrylic = false;
         isPrint = false;
 
         meshRendererCached.sharedMaterial = aluminium;
@@ -322,7 +322,7 @@ public class UVMaker : MonoBehaviour
             haveFloatersVisible = false;
         }
 
-        if(isAcrylicc)
+        if(isAcrylic)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -330,7 +330,7 @@ public class UVMaker : MonoBehaviour
             }
         }
 
-        if (!isPrint && !isAcrylicc && !isCanvas)
+        if (!isPrint && !isAcrylic && !isCanvas)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -364,7 +364,7 @@ public class UVMaker : MonoBehaviour
         }
 
 
-        if(isAcrylicc)
+        if(isAcrylic)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -372,7 +372,7 @@ public class UVMaker : MonoBehaviour
             }
         }
 
-        if (!isPrint && !isAcrylicc && !isCanvas)
+        if (!isPrint && !isAcrylic && !isCanvas)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -406,7 +406,7 @@ public class UVMaker : MonoBehaviour
         }
 
 
-        if (isAcrylicc)
+        if (isAcrylic)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -414,7 +414,7 @@ public class UVMaker : MonoBehaviour
             }
         }
 
-        if (!isPrint && !isAcrylicc && !isCanvas)
+        if (!isPrint && !isAcrylic && !isCanvas)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -431,9 +431,9 @@ public class UVMaker : MonoBehaviour
     {
         if (isCanvas)
         {
-                for (int i1 = 0; i1 < borders.Length; i1++)
+                for (int i = 0; i < borders.Length; i++)
                 {
-                    borders[i1].localScale = Vector3.zero;
+                    borders[i].localScale = Vector3.zero;
                 }
         }
         else
@@ -446,7 +446,7 @@ public class UVMaker : MonoBehaviour
             SetBorder(0.01f);
         }
 
-        if (isAcrylicc)
+        if (isAcrylic)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -454,7 +454,7 @@ public class UVMaker : MonoBehaviour
             }
         }
 
-        if (!isPrint && !isAcrylicc && !isCanvas)
+        if (!isPrint && !isAcrylic && !isCanvas)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -478,7 +478,7 @@ public class UVMaker : MonoBehaviour
             borders[i].GetComponent<MeshRenderer>().sharedMaterial = white;
         }
 
-        if (isAcrylicc)
+        if (isAcrylic)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -486,7 +486,7 @@ public class UVMaker : MonoBehaviour
             }
         }
 
-        if (!isPrint && !isAcrylicc && !isCanvas)
+        if (!isPrint && !isAcrylic && !isCanvas)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -504,7 +504,7 @@ public class UVMaker : MonoBehaviour
         }
 
 
-        if (isAcrylicc)
+        if (isAcrylic)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -512,7 +512,7 @@ public class UVMaker : MonoBehaviour
             }
         }
 
-        if (!isPrint && !isAcrylicc && !isCanvas)
+        if (!isPrint && !isAcrylic && !isCanvas)
         {
             for (int i = 0; i < borders.Length; i++)
             {
@@ -802,7 +802,7 @@ public class UVMaker : MonoBehaviour
 
         if (haveBordersVisible)
         {
-            if (isAcrylicc || isCanvas)
+            if (isAcrylic || isCanvas)
             {
                 // Acrylic and canvas keep only the thin strips, level with the panel, even while
                 // borders are marked visible.

@@ -58,8 +58,7 @@ public class FrameScript : MonoBehaviour {
 				{
 					ZennerixTrackableEventHandler trackableEventHandler = it.gameObject.GetComponent<ZennerixTrackableEventHandler>();
 					// Expects the UVMaker on the first child of the target's object.
-					UVMaker uvMaker = trackableEventHandler.transform.GetChild(0).GetComponent<UVMaker>();
-					return uvMaker;
+					return trackableEventHandler.transform.GetChild(0).GetComponent<UVMaker>();
 				}
 			}
 		}

@@ -120,11 +120,11 @@ public class InfosTargetScript : MonoBehaviour {
 			// Sauvegarde la texture en carré
 			if(imageWidth > imageHeight)
 			{
-				textureSaved.SetPixels(image.GetPixels((int)((float)imageWidth/2.00f-(float)imageHeight/2.00f), 0, reduceSize, reduceSize));
+				textureSaved.SetPixels(image.GetPixels((int)(imageWidth/2.00f-imageHeight/2.00f), 0, reduceSize, reduceSize));
 			}
 			else
 			{
-				textureSaved.SetPixels(image.GetPixels(0, (int)((float)imageHeight/2.00f-(float)imageWidth/2.00f), reduceSize, reduceSize));
+				textureSaved.SetPixels(image.GetPixels(0, (int)(imageHeight/2.00f-imageWidth/2.00f), reduceSize, reduceSize));
 			}
 			textureSaved.Apply();
 

@@ -125,9 +125,7 @@ public class PostPhotos : MonoBehaviour
         currentScreenShotId++;
         PlayerPrefs.SetInt("screenId", currentScreenShotId);
 
-        byte[] screenshot;
-
-        screenshot = tex.EncodeToJPG();
+        byte[] screenshot = tex.EncodeToJPG();
 
         if (!Directory.Exists(Application.persistentDataPath + "/Screenshots/"))
         {
@@ -177,7 +175,6 @@ public class PostPhotos : MonoBehaviour
 
         var classPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         var objActivity = classPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-        var classUri = new AndroidJavaClass("android.net.Uri");
         var environment = new AndroidJavaClass("android.os.Environment");
         var objFile = environment.CallStatic<AndroidJavaObject>("getExternalStorageDirectory");
         string path = objFile.Call<string>("getAbsolutePath");
@@ -185,10 +182,8 @@ public class PostPhotos : MonoBehaviour
         // A copy in external storage is what reaches the gallery; the media scan then makes it
         // visible.
         File.WriteAllBytes(path + "/Zennerix-" + currentScreenShotId + ".jpg", screenshot);
-        object[] objParams = new object[1];
         string[] myStrings = new string[1];
         myStrings[0] = path + "/Zennerix-" + currentScreenShotId + ".jpg";
-        objParams[0] = myStrings;
        
         var classMediaScannerConnection = new AndroidJavaClass("android.media.MediaScannerConnection");
         classMediaScannerConnection.CallStatic("scanFile", objActivity, myStrings, null, null);

@@ -62,8 +62,7 @@ public class SizeScript : MonoBehaviour
                         return null;
                     }
                     // The painting is the first child of the target, as parented by TargetManager.
-                    ZoomScript zoomScript = zennerixTrackableEventHandler.transform.GetChild(0).GetComponent<ZoomScript>();
-                    return zoomScript;
+                    return zennerixTrackableEventHandler.transform.GetChild(0).GetComponent<ZoomScript>();
                 }
             }
         }

@@ -58,8 +58,6 @@ public class TargetVisibleScript : MonoBehaviour {
     favorite = favoriteGameObject;
     shareButton = shareButtonGameObject;
     closeButton = closeButtonGameObject;
-    shareButton = shareButtonGameObject;
-    closeButton = closeButtonGameObject;
     firstCodeInfoButton = firstCodeInfoButtonGameObject;
     firstCodeFavorite = firstCodeFavoriteGameObject;
     backCode = backCodeGameObject;

@@ -94,9 +94,9 @@ public class CodeScript : MonoBehaviour {
 	}
 	
 	public void GetCode(string code){
-		int size = 0;
+		int number = 0;
 		// Codes that are not numbers are dropped silently; favourites also come in through here.
-		if(!int.TryParse(code, out size))
+		if(!int.TryParse(code, out number))
 			return;
 		editable = false;
 		loading.SetActive(true);

@@ -182,11 +182,11 @@ public class PostPhotos : MonoBehaviour
         // A copy in external storage is what reaches the gallery; the media scan then makes it
         // visible.
         File.WriteAllBytes(path + "/Zennerix-" + currentScreenShotId + ".jpg", screenshot);
-        string[] myStrings = new string[1];
-        myStrings[0] = path + "/Zennerix-" + currentScreenShotId + ".jpg";
+        string[] filesToScan = new string[1];
+        filesToScan[0] = path + "/Zennerix-" + currentScreenShotId + ".jpg";
        
         var classMediaScannerConnection = new AndroidJavaClass("android.media.MediaScannerConnection");
-        classMediaScannerConnection.CallStatic("scanFile", objActivity, myStrings, null, null);
+        classMediaScannerConnection.CallStatic("scanFile", objActivity, filesToScan, null, null);
         System.GC.Collect();
         System.GC.Collect();
         System.GC.Collect();

@@ -21,12 +21,12 @@ public class RateAppScript : MonoBehaviour
 
         if (launchCountEnabled)
         {
-            var i = PlayerPrefs.GetInt("launchCount", 0);
+            var launches = PlayerPrefs.GetInt("launchCount", 0);
             // -1 means the popup was already shown.
-            if (i > -1)
+            if (launches > -1)
             {
-                i++;
-                if (i >= launchCount)
+                launches++;
+                if (launches >= launchCount)
                 {
                     popup.SetActive(true);
                     PlayerPrefs.SetInt("dayStart", -1);
@@ -34,27 +34,27 @@ public class RateAppScript : MonoBehaviour
                 }
                 else
                 {
-                    PlayerPrefs.SetInt("launchCount", i);
+                    PlayerPrefs.SetInt("launchCount", launches);
                 }
             }
         }
 
         if (dayCountEnabled)
         {
-            var i = PlayerPrefs.GetInt("dayStart", 0);
-            if (i == 0)
+            var dayStart = PlayerPrefs.GetInt("dayStart", 0);
+            if (dayStart == 0)
             {
                 // Midnight of the local day, so the count is in whole days.
                 DateTime now = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
                 // 0 means unset; the first launch with day counting enabled stores the start day.
                 PlayerPrefs.SetInt("dayStart", (int)(UnixTimestampFromDateTime(now)));
             }
-            else if (i > -1)
+            else if (dayStart > -1)
             {
                 DateTime now = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
                 long time = UnixTimestampFromDateTime(now);
                 // E.g. dayCount 3 needs 259200 seconds, three midnights, past the start day.
-                if ((time - i) >= 86400 * dayCount)
+                if ((time - dayStart) >= 86400 * dayCount)
                 {
                     popup.SetActive(true);
                     PlayerPrefs.SetInt("dayStart", -1);

@@ -35,99 +35,99 @@ public class StatsManagerScript : MonoBehaviour
         }
 
         string statsData = File.ReadAllText(Application.persistentDataPath + "/stats.json");
-        var _statsData = MiniJSON.Json.Deserialize(statsData) as Dictionary<string, object>;
+        var stats = MiniJSON.Json.Deserialize(statsData) as Dictionary<string, object>;
 
-        if (!_statsData.ContainsKey("targets"))
+        if (!stats.ContainsKey("targets"))
         {
-            _statsData.Add("targets", new List<object>());
+            stats.Add("targets", new List<object>());
         }
 
-        var targets = (List<object>)_statsData["targets"];
+        var targets = (List<object>)stats["targets"];
 
-        int id = -1;
+        int targetIndex = -1;
 
         // The last match wins if ids repeat.
         for (int i = 0; i < targets.Count; i++)
         {
             var targetData = (Dictionary<string, object>)targets[i];
             // MiniJSON reads numbers as long, so ids are converted rather than cast.
-            int _id = Convert.ToInt32(targetData["id"]);
-            if (_id == idTarget)
+            int storedId = Convert.ToInt32(targetData["id"]);
+            if (storedId == idTarget)
             {
-                id = i;
+                targetIndex = i;
             }
         }
 
-        Dictionary<string, object> data;
-        if (id == -1)
+        Dictionary<string, object> target;
+        if (targetIndex == -1)
         {
-            data = new Dictionary<string, object>();
-            targets.Add(data);
+            target = new Dictionary<string, object>();
+            targets.Add(target);
         }
         else
         {
-            data = (Dictionary<string, object>)targets[id];
+            target = (Dictionary<string, object>)targets[targetIndex];
         }
 
-        if (!data.ContainsKey("id"))
+        if (!target.ContainsKey("id"))
         {
-            data.Add("id", idTarget);
+            target.Add("id", idTarget);
         }
 
-        if (!data.ContainsKey("scan_count"))
+        if (!target.ContainsKey("scan_count"))
         {
-            data.Add("scan_count", 1);
+            target.Add("scan_count", 1);
         }
         else
         {
-            data["scan_count"] = 1 + Convert.ToInt32(data["scan_count"]);
+            target["scan_count"] = 1 + Convert.ToInt32(target["scan_count"]);
         }
 
         // Picture count
-        if (!data.ContainsKey("images"))
+        if (!target.ContainsKey("images"))
         {
-            data.Add("images", new List<object>());
+            target.Add("images", new List<object>());
         }
 
-        var images = (List<object>)data["images"];
+        var images = (List<object>)target["images"];
 
-        int id2 = -1;
+        int imageIndex = -1;
         for (int i = 0; i < images.Count; i++)
         {
             var imageData = (Dictionary<string, object>)images[i];
-            int _id2 = Convert.ToInt32(imageData["id"]);
-            if ( _id2 == idPicture)
+            int storedId = Convert.ToInt32(imageData["id"]);
+            if ( storedId == idPicture)
             {
-                id2 = i;
+                imageIndex = i;
             }
         }
 
-        Dictionary<string, object> data2;
-        if (id2 == -1)
+        Dictionary<string, object> image;
+        if (imageIndex == -1)
         {
-            data2 = new Dictionary<string, object>();
-            images.Add(data2);
+            image = new Dictionary<string, object>();
+            images.Add(image);
         }
         else
         {
-            data2 = (Dictionary<string, object>)images[id2];
+            image = (Dictionary<string, object>)images[imageIndex];
         }
 
-        if (!data2.ContainsKey("id"))
+        if (!image.ContainsKey("id"))
         {
-            data2.Add("id", idPicture);
+            image.Add("id", idPicture);
         }
 
-        if (!data2.ContainsKey("view_count"))
+        if (!image.ContainsKey("view_count"))
         {
-            data2.Add("view_count", 1);
+            image.Add("view_count", 1);
         }
         else
         {
-            data2["view_count"] = 1 + Convert.ToInt32(data2["view_count"]);
+            image["view_count"] = 1 + Convert.ToInt32(image["view_count"]);
         }
 
-        statsData = MiniJSON.Json.Serialize(_statsData);
+        statsData = MiniJSON.Json.Serialize(stats);
         File.WriteAllText(Application.persistentDataPath + "/stats.json", statsData);
 
         dataToSave = true;

@@ -647,26 +647,26 @@ public class UVMaker : MonoBehaviour
         // chosen size is already applied to localScale.z, so SetFloater has to run after
         // localScale is set.
         float realTextureHeight = transformCached.localScale.z / zoomScript._actualSize[1];
-        float borderSizeZ = 0.01f;
+        float borderWidth = 0.01f;
         // This is the full x span of floaters 0 and 1: the panel plus a margin on each side.
         float borderSizeX = textureWidthToBorderSize * marginFloaterSize / 2 * 2 + 1;
 
-        float borderSizeY = 0;
+        float borderSizeZ = 0;
 
 
         for (int i = 0; i < borders.Length; i++)
         {
             if (i < 2)
             {
-                float sizeZ = textureToBorderSize * borderSizeZ / 2;
+                float sizeZ = textureToBorderSize * borderWidth / 2;
                 borders[i].localScale = new Vector3(1, 1, sizeZ);
 
-                borderSizeY = sizeZ * 2 + 1;
+                borderSizeZ = sizeZ * 2 + 1;
             }
             else
             {
-                float sizeX = textureWidthToBorderSize * borderSizeZ / 2;
-                borders[i].localScale = new Vector3(sizeX, 1, borderSizeY);
+                float sizeX = textureWidthToBorderSize * borderWidth / 2;
+                borders[i].localScale = new Vector3(sizeX, 1, borderSizeZ);
             }
         }
 
@@ -702,12 +702,12 @@ public class UVMaker : MonoBehaviour
                 floaters[i].localScale = new Vector3(borderSizeX, floaterHeight, sizeZ);
                 // This is the z span the side floaters need to cover: the end floaters' depth plus
                 // both margins plus the panel.
-                borderSizeY = sizeZ * 2 + textureToBorderSize * marginFloaterSize * 2 / 2 + 1;
+                borderSizeZ = sizeZ * 2 + textureToBorderSize * marginFloaterSize * 2 / 2 + 1;
             }
             else
             {
                 float sizeX = textureWidthToBorderSize * floaterSize / 2;
-                floaters[i].localScale = new Vector3(sizeX, floaterHeight, borderSizeY);
+                floaters[i].localScale = new Vector3(sizeX, floaterHeight, borderSizeZ);
             }
         }
 

@@ -77,13 +77,13 @@ public class ZennerixTrackableEventHandler : MonoBehaviour, ITrackableEventHandl
 			component.enabled = true;
 
 		TargetVisibleScript.TrackerFound();
-		GameObject code = TargetVisibleScript.found;
-		if(code)
+		GameObject found = TargetVisibleScript.found;
+		if(found)
 		{
 			// SetData runs on every find, so the shared info panel shows this target's current
 			// data.
 			SetData();
-			code.SetActive(true);
+			found.SetActive(true);
 		}
 		if(GiftScript.instance!=null)
 			GiftScript.instance.waiting = true;
@@ -96,10 +96,10 @@ public class ZennerixTrackableEventHandler : MonoBehaviour, ITrackableEventHandl
 	/// if no object is found.
 	/// </summary>
 	public void SetData(){
-		GameObject code = TargetVisibleScript.found;
-		if(code)
+		GameObject found = TargetVisibleScript.found;
+		if(found)
 		{
-			InfosTargetScript infosTarget = code.GetComponent<InfosTargetScript>();
+			InfosTargetScript infosTarget = found.GetComponent<InfosTargetScript>();
 			infosTarget.author = author;
 			infosTarget.image = image;
 			infosTarget.link = link;
@@ -131,9 +131,9 @@ public class ZennerixTrackableEventHandler : MonoBehaviour, ITrackableEventHandl
 		if(GiftScript.instance!=null)
 			GiftScript.instance.waiting = false;
 		TargetVisibleScript.TrackerLost();
-		GameObject code = TargetVisibleScript.found;
-		if(code)
-			code.SetActive(false);
+		GameObject found = TargetVisibleScript.found;
+		if(found)
+			found.SetActive(false);
 	}
 
 
